@@ -72,7 +72,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// Returns false and invokes none of the passed actions.
     /// </summary>
-    public static bool ShowRewardAds(ERewardVideoType type, System.Action<bool> onRewardClose, System.Action onOpenMsg, System.Action onCoseMsg)
+    public static bool ShowRewardAds(ERewardVideoType type, System.Action<bool> onRewardClose, System.Action onOpenMsg = null, System.Action onCoseMsg = null)
     {
         return false;
     }

@@ -223,7 +223,7 @@ public class GameData
     /// With isAdd, num is added, and a negative num subtracts. Otherwise num replaces the total.
     /// There is no lower bound. Listeners get the resulting total, not num.
     /// </summary>
-    public static void SetCoin(int num, Vector3? startPos, bool isAdd = true)
+    public static void SetCoin(int num, Vector3? startPos = null, bool isAdd = true)
     {
         int val = isAdd ? GetCoin() + num : num;
         PlayerPrefs.SetInt(KEY_COIN, val);
@@ -433,6 +433,9 @@ public class GameData
     public enum GameModeType
     {
         Mode_Default,
+        A,
+        B,
+        mode_AB,
         Mode_OldUser = 4
     }
     public static GameModeType ABGameType { get; private set; }

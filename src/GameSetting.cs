@@ -176,6 +176,14 @@ public class GameSetting : ScriptableObject
         }
     }
 
+    public PlatformVersion Platform
+    {
+        get
+        {
+            return m_PlatformVersion;
+        }
+    }
+
     /// <summary>
     /// Computed on every call, not cached. An audit package takes precedence over a domestic ad
     /// package, and anything else counts as International. Several settings assets use this to

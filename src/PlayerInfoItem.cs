@@ -55,7 +55,7 @@ public class PlayerInfoItem : MonoBehaviour
 
     /// <param name="clickCoin">点击金币后的操作</param>
     /// <param name="closeShopOpen">关闭金币商城后的操作</param>
-    public void Init(Action clickCoin, Action closeShopOpen)
+    public void Init(Action clickCoin = null, Action closeShopOpen = null)
     {
         OnClickCoin = clickCoin;
         OnCloseShopOpen = closeShopOpen;

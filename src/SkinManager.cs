@@ -336,7 +336,7 @@ public class SkinManager : MonoBehaviour
                 {
                     case ESkinLimitType.Time:
                         // The expiry is now plus addValue seconds, stored as a Unix timestamp.
-                        m_SkinOwn.Dic_Skin.Add(key,new SkinData(type, key, RenveVanHelper.ConvertToUnixTimestamp(DateTime.Now.AddSeconds(addValue))));
+                        m_SkinOwn.Dic_Skin.Add(key,new SkinData(type, key, MagicTavernHelper.ConvertToUnixTimestamp(DateTime.Now.AddSeconds(addValue))));
                         break;
                     case ESkinLimitType.Own:
                         m_SkinOwn.Dic_Skin.Add(key, new SkinData(type, key, 0));
@@ -371,7 +371,7 @@ public class SkinManager : MonoBehaviour
             switch (tt)
             {
                 case ESkinLimitType.Time:
-                    var now = RenveVanHelper.ConvertToUnixTimestamp(DateTime.Now);
+                    var now = MagicTavernHelper.ConvertToUnixTimestamp(DateTime.Now);
                     //取消节日皮肤的试用权限
                     if (m_SkinOwn.Dic_Skin[item].Value - now <= 0)
                     {

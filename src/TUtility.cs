@@ -14,7 +14,7 @@ public static class TUtility
         get
         {
             // Uses local time, not UTC, so the value depends on the device's time zone setting.
-            return RenveVanHelper.ConvertToUnixTimestamp(DateTime.Now);
+            return MagicTavernHelper.ConvertToUnixTimestamp(DateTime.Now);
         }
     }
 

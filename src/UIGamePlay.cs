@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Unit;
 
 /// <summary>
 /// In-match HUD. It runs the start countdown, the top-rank list, the timer tips, score pop-ups and

@@ -2,7 +2,6 @@ using UnityEngine;
 using NodeCanvas.Tasks.Actions;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using PathologicalGames;
 
 namespace NodeCanvas.Tasks.Conditions
 {
