@@ -10,6 +10,8 @@ public class ApplicationScene : WJApplication
 
         gameObject.AddComponent<AdsManager>();
         gameObject.AddComponent<SkinManager>();
+        gameObject.AddComponent<TournamentManager>();
+        gameObject.AddComponent<FestivalManager>();
 
         Initialize();
 

@@ -10,6 +10,21 @@ public class FestivalManager : MonoBehaviour
     public EFestival CurrentFestival { get; private set; }
     private Dictionary<EFestival, FestivalData> Dic_Fes = new Dictionary<EFestival, FestivalData>();
 
+    private void Awake()
+    {
+        Instance = this;
+        m_ServerTime = TUtility.TimestampNow;
+        int year = MagicTavernHelper.ConvertFromUnixTimestamp(m_ServerTime).Year;
+        foreach (var item in FestivalSetting.Instance.m_Festival)
+        {
+            // The asset keeps only the date, so this year's open window is worked out here.
+            item.StartTime = MagicTavernHelper.ConvertToUnixTimestamp(new System.DateTime(year, item.Month, item.Day));
+            item.OverTime = item.StartTime + item.DurationDays * 86400L;
+            Dic_Fes[item.FesType] = item;
+        }
+        b_isInit = true;
+    }
+
     /// <summary>
     /// 判断活动是否开启
     /// </summary>

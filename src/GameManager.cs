@@ -248,6 +248,7 @@ public class GameManager : PBase
 
         // Holds the start timestamp for now; GameOver turns it into the elapsed duration.
         GameDurationTime = Time.time;
+        StartCoroutine(CreatOceanWater());
     }
 
     /// <summary>
@@ -413,6 +414,9 @@ public class GameManager : PBase
         StopAllCoroutines();
         // One last sort so the result window reads the final order.
         SortPlayerRanking();
+        GameScore = MasterData.ScoreTotal;
+        // A tournament match is won by ranking first.
+        TournamentManager.Instance.AddRound(List_PlayerRanking[0] == MasterData);
 
         UIManager.Instance.CloseAllWindow();
         UIManager.Instance.OpenWindow<UIGameOver>(EUIName.GameOver);

@@ -133,7 +133,7 @@ public class TournamentManager : MonoBehaviour
     {
         // Load runs before the button and hint checks because IsShowHint reads the freshly loaded
         // data.
-        Load( DateTime.Now.Ticks );
+        Load( TUtility.TimestampNow );
         if (GameData.GetTotalPlayTimes() >= 1 && UIManager.Instance != null)
         {
             UIMainMenu window = UIManager.Instance.GetOpenWindow<UIMainMenu>(EUIName.MainMenu);

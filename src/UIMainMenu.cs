@@ -124,6 +124,13 @@ public class UIMainMenu : UIWindowBase
         UIManager.Instance.OpenWindow<UIShop>(EUIName.Shop, (win) => { win.OnCloseOpen = () => { UIManager.Instance.OpenWindow<UIMainMenu>(EUIName.MainMenu); }; });
     }
 
+    public void ButtonEvent_Tournament()
+    {
+        Common.PlaySoundEffect("Common:button");
+        UIManager.Instance.CloseAllWindow();
+        UIManager.Instance.OpenWindow<UITournament>(EUIName.Tournament, (win) => { win.Open(true); });
+    }
+
     public void ButtonEvent_NoAds()
     {
         Common.PlaySoundEffect("Common:button");

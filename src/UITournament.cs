@@ -46,6 +46,8 @@ public class UITournament : UIWindowBase
         System.Action onBack = () => { UIManager.Instance.OpenWindow<UIMainMenu>(EUIName.MainMenu); };
         if (!fromMain)
             onBack = () => { UIManager.Instance.OpenWindow<UITournament>(EUIName.Tournament, (win) => { win.OnCloseOpen = () => { GameManager.GameRetry(); }; win.Open(false); }); };
+        OnCloseOpen = onBack;
+        info.Init();
         str_TimeNext = LocalizationSetting.Instance.GetString("2108");
         CheckAward();
         Init();

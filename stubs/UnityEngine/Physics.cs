@@ -9,6 +9,9 @@ namespace UnityEngine
 {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
+    [System.Flags]
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
+
     public class Collider : Component
     {
         public bool isTrigger;
@@ -68,6 +71,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public bool isKinematic;
+        public RigidbodyConstraints constraints;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -148,8 +152,14 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             foreach (var body in Engine.s_Bodies.ToArray())
-                if (!body.m_Destroyed && !body.isKinematic && body.gameObject.activeInHierarchy && body.velocity != Vector3.zero)
-                    body.transform.position += body.velocity * dt;
+            {
+                if (body.m_Destroyed || body.isKinematic || !body.gameObject.activeInHierarchy) continue;
+                var c = body.constraints;
+                if ((c & RigidbodyConstraints.FreezePositionX) != 0) body.velocity.x = 0;
+                if ((c & RigidbodyConstraints.FreezePositionY) != 0) body.velocity.y = 0;
+                if ((c & RigidbodyConstraints.FreezePositionZ) != 0) body.velocity.z = 0;
+                body.transform.position += body.velocity * dt;
+            }
 
             var colliders = Engine.s_Colliders.Where(c => c.Live).ToList();
             int n = colliders.Count;

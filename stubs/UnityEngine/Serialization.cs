@@ -146,6 +146,8 @@ namespace UnityEngine
             }
             if (type == typeof(Rect)) { var f = Floats(token, 4); return new Rect(f[0], f[1], f[2], f[3]); }
             if (typeof(Object).IsAssignableFrom(type)) return BindReference(token, type, ctx);
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type) && token is JArray calls)
+                token = new JObject { ["m_PersistentCalls"] = calls };
             if (type.IsArray)
             {
                 var items = ((JArray)token).Select(t => Bind(t, type.GetElementType(), ctx)).ToList();
