@@ -46,8 +46,11 @@ public abstract class GameTest : IDisposable
 
     protected static Player FirstAI() { return GameManager.Instance.Dic_Player.Values.First(p => p.m_Type == PlayerType.AI); }
 
-    /// <summary>A live food fish of the tier (0 is the smallest).</summary>
-    protected static FishUnit Food(int tier) { return GameObject.Find("Food " + (tier + 1)).GetComponentInChildren<FishUnit>(); }
+    /// <summary>The root of a food tier (0 is the smallest), open or closed.</summary>
+    protected static GameObject Tier(int tier) { return Engine.Roots().First(g => g.name == "Food " + (tier + 1)); }
+
+    /// <summary>A live food fish of the tier.</summary>
+    protected static FishUnit Food(int tier) { return Tier(tier).GetComponentInChildren<FishUnit>(true); }
 
     /// <summary>Grows a shark to the given growth level.</summary>
     protected static void Grow(Player player, int level)

@@ -107,6 +107,9 @@ namespace NodeCanvas.Framework
         [SerializeField] protected string _name;
         [NonSerialized] protected Blackboard m_Blackboard;
 
+        /// <summary>The blackboard variable it is bound to; empty for its own value.</summary>
+        public string name { get { return _name; } set { _name = value; } }
+
         internal void Bind(Blackboard blackboard) { m_Blackboard = blackboard; }
         protected bool IsBound { get { return m_Blackboard != null && !string.IsNullOrEmpty(_name); } }
         internal abstract object objectValue { get; }
