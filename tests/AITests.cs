@@ -121,7 +121,7 @@ public class AITests : GameTest
         }
         Assert.True(speeds.Count > 1);
 
-        owner.blackboard.SetValue("Target", Food(1).gameObject);
+        owner.blackboard.SetValue("Target", new GameObject("Marker") { tag = "Fish" });
         Do("wait 0.1");
         var speed = animator.speed;
         Do("wait 6");

@@ -96,12 +96,18 @@ public class MatchTests : GameTest
         Boot();
         StartMatch();
         var master = Player.Instance;
+        master.transform.position = new Vector3(0, -5000, 0);
         master.m_Data.AddScore(ExpConfig.Instance.EatLv[0].NeedScore - 1);
         var fish = Food(0);
         var score = master.m_Data.ScoreTotal;
+        var mouth = master.GetComponentInChildren<Animator>();
+        fish.transform.position = master.transform.position + Vector3.up * 45;
+        Do("wait 0.05");
+        Assert.Equal(1, mouth.GetInteger("motion"));
         fish.transform.position = master.EatPosition;
         Do("wait 0.1");
         Assert.True(fish == null);
+        Assert.Equal(0, mouth.GetInteger("motion"));
         Assert.Equal(score + fish.EatScore, master.m_Data.ScoreTotal);
         Assert.Equal(1, master.m_Data.FishLv);
         Assert.Equal(ExpConfig.Instance.EatLv[1].Scale, master.transform.localScale.x, 3);

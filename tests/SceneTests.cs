@@ -118,7 +118,7 @@ public class SceneTests : GameTest
         var point = Add<ForceDirection>("Point");
         point.Direction = Vector3.right;
         Do("wait 1");
-        Assert.Equal(90f, spin.transform.eulerAngles.z, 0);
+        Assert.Equal(90f, spin.transform.localEulerAngles.z, 0);
         Assert.Equal(0f, orbit.transform.position.x, 1);
         Assert.Equal(10f, orbit.transform.position.y, 1);
         Assert.True((orbit.transform.up - Vector3.up).magnitude < 0.001f);

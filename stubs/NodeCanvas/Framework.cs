@@ -94,11 +94,7 @@ namespace NodeCanvas.Framework
             this.name = name;
         }
 
-        public T value
-        {
-            get { return m_Blackboard.GetValue<T>(name); }
-            set { m_Blackboard.SetValue(name, value); }
-        }
+        public T value { get { return m_Blackboard.GetValue<T>(name); } }
     }
 
     [Serializable]
@@ -155,10 +151,7 @@ namespace NodeCanvas.Framework
         public virtual Type agentType { get { return typeof(Component); } }
         public Component agent { get { return m_Agent; } }
         public Blackboard blackboard { get { return m_Owner != null ? m_Owner.blackboard : null; } }
-        public GraphOwner ownerAgent { get { return m_Owner; } }
-
         protected virtual string info { get { return GetType().Name; } }
-        public string summaryInfo { get { return info; } }
 
         protected virtual string OnInit() { return null; }
         public virtual void OnDrawGizmos() { }
@@ -251,10 +244,6 @@ namespace NodeCanvas.Framework
             OnStop();
         }
 
-        internal void Pause()
-        {
-            if (isRunning) OnPause();
-        }
     }
 
     [Serializable]

@@ -43,7 +43,7 @@ namespace UnityEngine
 
         #region Registry
 
-        internal static void RegisterRoot(GameObject go) { s_Objects.Add(go); }
+        internal static void RegisterObject(GameObject go) { s_Objects.Add(go); }
 
         internal static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed); }
 
@@ -107,8 +107,6 @@ namespace UnityEngine
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
         }
-
-        internal static void OnParentChanged(GameObject go) { }
 
         #endregion
 

@@ -62,7 +62,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> m_Listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
         List<UnityAction> Listeners { get { return m_Listeners ?? (m_Listeners = new List<UnityAction>()); } }
 
         public void Invoke()
@@ -78,7 +77,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
         List<UnityAction<T0>> Listeners { get { return m_Listeners ?? (m_Listeners = new List<UnityAction<T0>>()); } }
 
         public void Invoke(T0 arg0)

@@ -64,7 +64,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats = new Dictionary<string, float>();
             public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
@@ -90,11 +89,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return Data.Ints.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Data.Ints[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Data.Floats.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Data.Floats[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return Data.Strings.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Data.Strings[key] = value; }
-        public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key); }
+        public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key); }
 
         public static void Save()
         {
@@ -106,8 +103,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Social

@@ -88,7 +88,7 @@ namespace UnityEngine
             m_Transform = new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
-            if (!isAsset) Engine.RegisterRoot(this);
+            if (!isAsset) Engine.RegisterObject(this);
         }
 
         public GameObject gameObject { get { return this; } }

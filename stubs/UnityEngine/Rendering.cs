@@ -85,7 +85,6 @@ namespace UnityEngine
                 if (sharedMaterial == null) sharedMaterial = new Material(null);
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; }
         }
     }
 
@@ -140,7 +139,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
         public void SetTexture(string name, Texture value) { m_Values[name] = value; }
         public float GetFloat(string name) { return m_Values.TryGetValue(name, out var v) ? (float)v : 0f; }
-        public Vector4 GetVector(string name) { return m_Values.TryGetValue(name, out var v) ? (Vector4)v : new Vector4(); }
         public Texture GetTexture(string name) { return m_Values.TryGetValue(name, out var v) ? (Texture)v : null; }
     }
 
@@ -224,7 +222,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public float speed = 1f;
-        public string name;
     }
 
     /// <summary>Play marks the clip playing; nothing moves.</summary>
@@ -234,13 +231,12 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
         public bool isPlaying { get; private set; }
-        public string playing { get; private set; }
 
         public AnimationState this[string name]
         {
             get
             {
-                if (!m_States.TryGetValue(name, out var state)) m_States[name] = state = new AnimationState { name = name };
+                if (!m_States.TryGetValue(name, out var state)) m_States[name] = state = new AnimationState();
                 return state;
             }
         }
@@ -250,7 +246,6 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             isPlaying = true;
-            playing = animation;
             return true;
         }
 
