@@ -9,7 +9,12 @@ public class MatchTests : GameTest
     [Fact]
     public void StartShowsTheMenuWithSavedProgressAndTheSkinInUse()
     {
-        Boot();
+        GameHost.Boot(DataDir, SystemLanguage.English, Engine.FrameTime);
+        Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        Assert.NotNull(Window<UIPreloading>(EUIName.Preloading));
+        Do("wait 2");
+        Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        Assert.Null(Window<UIPreloading>(EUIName.Preloading));
         Assert.Equal(1, GameData.GetLoginDays());
         Assert.Equal("1024", GameData.Version_ABTest);
         var app = GameObject.Find("Application");
