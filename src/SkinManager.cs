@@ -536,7 +536,8 @@ public class SkinManager : MonoBehaviour
                 break;
         }
 
-        // Every progress change re-checks unlocks immediately.
+        // Every progress change is saved and re-checks unlocks immediately.
+        Save();
         CheckSkinNewUnlock();
     }
     

@@ -131,18 +131,26 @@ public class MenuTests : GameTest
         Assert.Null(skins.GetSkinData("greatwhite"));
         Assert.Equal("shark", GameData.GetSkinUse());
 
-        Assert.Equal(1, skins.GetMissionValue(ESkinUnlockType.Mission_LoginDays));
-        skins.AddMissionValue(ESkinUnlockType.Mission_LoginDays, 1);
-        Assert.Null(skins.GetSkinData("hammerhead"));
-        skins.AddMissionValue(ESkinUnlockType.Mission_LoginDays, 1);
-        Assert.Equal("hammerhead", skins.SkinNewUnlock);
-        Assert.Equal("hammerhead", GameData.GetSkinUse());
-        Assert.Equal(2, skins.GetSkinFreeNum());
-
         skins.AddMissionValue(ESkinUnlockType.Mission_BestScore, 50);
         skins.AddMissionValue(ESkinUnlockType.Mission_BestScore, 20);
         Assert.Equal(50, skins.GetMissionValue(ESkinUnlockType.Mission_BestScore));
         Assert.Equal(GameData.GetPlayerLv() + 1, skins.GetMissionValue(ESkinUnlockType.Mission_PlayerLevel));
+    }
+
+    [Fact]
+    public void ThreeLoginDaysInARowOverThreeStartsUnlockTheHammerheadAndShowIt()
+    {
+        for (int day = 1; day <= 3; day++)
+        {
+            Boot();
+            Assert.Equal(day, SkinManager.Instance.GetMissionValue(ESkinUnlockType.Mission_LoginDays));
+            Assert.Equal(day == 3, SkinManager.Instance.CheckOwnSkin(SkinSetting.Instance.GetSkinData("hammerhead")));
+            var yesterday = System.DateTime.Now.AddDays(-1);
+            PlayerPrefs.SetString("LoginDate", yesterday.Year + "-" + yesterday.Month + "-" + yesterday.Day);
+            PlayerPrefs.Save();
+        }
+        Assert.Equal("hammerhead", SkinManager.Instance.SkinNewUnlock);
+        Assert.Contains("skin on show: Hammerhead(Clone)", Do("scene"));
     }
 
     [Fact]
