@@ -47,7 +47,8 @@ public class AITests : GameTest
         ai.m_Data.aiConfig = config;
         Grow(ai, aiLevel);
         Grow(Player.Instance, masterLevel);
-        ai.transform.position = Player.Instance.transform.position + Vector3.right * distance;
+        // The AI is put on the sea's centre side of the master, so the side walls leave room to flee.
+        ai.transform.position = Player.Instance.transform.position + Vector3.right * (Player.Instance.transform.position.x > 0 ? -distance : distance);
         return ai;
     }
 

@@ -121,6 +121,25 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void ASharkSteeredIntoTheFloorAndASideStopsThereAndSlidesAlongInTheSea()
+    {
+        Boot();
+        StartMatch();
+        foreach (var ai in GameManager.Instance.Dic_Player.Values.Where(p => p != Player.Instance).ToList())
+            Object.DestroyImmediate(ai.gameObject);
+        var master = Player.Instance;
+        master.transform.position = new Vector3(1700, -1300, 0);
+        Do("drag 0 -100", "wait 3");
+        var floor = master.transform.position;
+        Assert.InRange(floor.y, -1500f, -1450f);
+        Assert.Equal(1700, floor.x, 0);
+        // Down and to the right: along the floor, into the right side.
+        Do("drag -100 -100", "wait 5");
+        Assert.InRange(master.transform.position.x, 1950f, 2000f);
+        Assert.Equal(floor.y, master.transform.position.y, 0);
+    }
+
+    [Fact]
     public void EatingASmallerSharkCountsAKillAndNamesIt()
     {
         Boot();

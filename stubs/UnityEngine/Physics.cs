@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics: sphere and box colliders (scaled by the transform, boxes kept
 // axis-aligned), Rigidbody velocity moving its body each fixed step, trigger enter/stay/exit for
 // overlapping pairs with a Rigidbody on at least one side, OverlapSphere and RaycastAll with layer
-// masks. No solver: nothing collides solidly.
+// masks. No solver: a moving body's solid colliders are only pushed back out of the solid colliders
+// that physics does not move (walls); moving bodies pass through each other.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -141,9 +142,10 @@ namespace UnityEngine
             return tMin;
         }
 
-        /// <summary>One fixed step: bodies move by their velocity, then trigger messages for overlapping pairs.</summary>
+        /// <summary>One fixed step: bodies move by their velocity and stop at walls, then trigger messages for overlapping pairs.</summary>
         internal static void Step(float dt)
         {
+            var walls = Engine.s_Colliders.Where(c => c.Live && !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)).ToList();
             foreach (var body in Engine.s_Bodies.ToArray())
             {
                 if (body.m_Destroyed || body.isKinematic || !body.gameObject.activeInHierarchy) continue;
@@ -152,6 +154,17 @@ namespace UnityEngine
                 if ((c & RigidbodyConstraints.FreezePositionY) != 0) body.velocity.y = 0;
                 if ((c & RigidbodyConstraints.FreezePositionZ) != 0) body.velocity.z = 0;
                 body.transform.position += body.velocity * dt;
+                foreach (var own in body.GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == body))
+                    foreach (var wall in walls)
+                    {
+                        // The part of the step that went into the wall is taken back, and so is the
+                        // velocity into it, so the body stops there and slides along it.
+                        var push = Depth(own.IsSphere, own.WorldCenter, own.HalfExtents, wall.IsSphere, wall.WorldCenter, wall.HalfExtents);
+                        if (push == Vector3.zero) continue;
+                        body.transform.position += push;
+                        float into = Vector3.Dot(body.velocity, push.normalized);
+                        if (into < 0) body.velocity -= push.normalized * into;
+                    }
             }
 
             var colliders = Engine.s_Colliders.Where(c => c.Live).ToList();
@@ -193,6 +206,20 @@ namespace UnityEngine
                 return d.magnitude <= e.x ? p : c + d.normalized * e.x;
             }
             return new Vector3(Mathf.Clamp(p.x, c.x - e.x, c.x + e.x), Mathf.Clamp(p.y, c.y - e.y, c.y + e.y), Mathf.Clamp(p.z, c.z - e.z, c.z + e.z));
+        }
+
+        /// <summary>How far a must move to leave b; zero when they do not overlap.</summary>
+        static Vector3 Depth(bool sa, Vector3 a, Vector3 ea, bool sb, Vector3 b, Vector3 eb)
+        {
+            if (!sa && sb) return -Depth(true, b, eb, false, a, ea);
+            var d = sb ? a - b : a - Closest(false, b, eb, a);
+            float reach = sb ? ea.x + eb.x : ea.x;
+            if (sa && (sb || d != Vector3.zero)) return d.magnitude < reach ? d.normalized * (reach - d.magnitude) : Vector3.zero;
+            // A sphere's centre inside the box, or two boxes: out along the axis of least overlap.
+            float ox = ea.x + eb.x - Mathf.Abs(a.x - b.x), oy = ea.y + eb.y - Mathf.Abs(a.y - b.y), oz = ea.z + eb.z - Mathf.Abs(a.z - b.z);
+            if (ox <= 0 || oy <= 0 || oz <= 0) return Vector3.zero;
+            if (ox <= oy && ox <= oz) return new Vector3(a.x < b.x ? -ox : ox, 0, 0);
+            return oy <= oz ? new Vector3(0, a.y < b.y ? -oy : oy, 0) : new Vector3(0, 0, a.z < b.z ? -oz : oz);
         }
 
         static bool Touch(bool sa, Vector3 a, Vector3 ea, bool sb, Vector3 b, Vector3 eb)
