@@ -210,25 +210,14 @@ public class MenuTests : GameTest
         Assert.Equal(config.Chinese, LocalizationSetting.Instance.GetString("2004"));
         Assert.Equal("no-such-key", LocalizationSetting.Instance.GetString("no-such-key"));
         Assert.Equal("玩家", GameData.GetPlayerName());
-
-        var go = new GameObject("Label");
-        go.SetActive(false);
-        var text = go.AddComponent<Text>();
-        var localized = go.AddComponent<LocalizationText>();
-        localized.m_Text = text;
-        localized.m_Localization = config;
-        var image = go.AddComponent<Image>();
-        var sprite = go.AddComponent<LocalizationSprite>();
-        var chinese = new Sprite();
-        foreach (var pair in new[] { ("m_Image", (object)image), ("m_ChineseSprite", chinese), ("m_EnglishSprite", new Sprite()) })
-            typeof(LocalizationSprite).GetField(pair.Item1, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sprite, pair.Item2);
-        go.SetActive(true);
-        Do("wait 0.1");
-        Assert.Equal(config.Chinese, text.text);
-        Assert.Same(chinese, image.sprite);
+        string Title() => Window<UIMainMenu>(EUIName.MainMenu).GetComponentInChildren<LocalizationSprite>().GetComponent<Image>().sprite.name;
+        Assert.Equal("title_chinese", Title());
+        Do("tap Btn_Skin");
+        Assert.Equal("金币不足", Window<UIShop>(EUIName.Shop).Label_TopTips.text);
 
         Boot();
         Assert.Equal("GO!", LocalizationSetting.Instance.GetString("2004"));
+        Assert.Equal("title_english", Title());
     }
 
     [Fact]
