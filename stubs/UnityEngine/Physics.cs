@@ -184,7 +184,7 @@ namespace UnityEngine
                 if (bodies[i] == null) continue;
                 for (int j = 0; j < n; j++)
                 {
-                    if (i == j || bodies[j] != null && j < i || ReferenceEquals(bodies[i], bodies[j])) continue;
+                    if (i == j || !ReferenceEquals(bodies[j], null) && j < i || ReferenceEquals(bodies[i], bodies[j])) continue;
                     if (!colliders[i].isTrigger && !colliders[j].isTrigger) continue;
                     if (Touch(colliders[i].IsSphere, centers[i], extents[i], colliders[j].IsSphere, centers[j], extents[j]))
                         now.Add(Key(colliders[i], colliders[j]));
