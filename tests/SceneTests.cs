@@ -30,7 +30,20 @@ public class SceneTests : GameTest
         var refraction = GameObject.Find("Water______torvilor_refraction_camera").GetComponent<Camera>();
         Assert.Equal(0, refraction.cullingMask & (1 << water.layer));
         Assert.Equal(Screen.width, refraction.targetTexture.width);
-        Assert.Same(refraction.targetTexture, water.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_RefractionTex"));
+        var material = water.GetComponent<MeshRenderer>().sharedMaterial;
+        Assert.Same(refraction.targetTexture, material.GetTexture("_RefractionTex"));
+        Assert.Equal(new Vector4(water.GetComponent<Water>().WaveAmplitude, 0, 0, 0), material.GetVector("_GAmplitude"));
+
+        // Gone with the water: its refraction camera and texture. Water woken with no main camera.
+        var texture = refraction.targetTexture;
+        Object.DestroyImmediate(water);
+        Assert.Null(GameObject.Find("Water______torvilor_refraction_camera"));
+        Assert.True(texture == null);
+        Object.DestroyImmediate(Camera.main.gameObject);
+        var other = new GameObject("Other Water");
+        other.AddComponent<MeshRenderer>().sharedMaterial = new Material(null);
+        other.AddComponent<Water>();
+        Assert.Equal(new Vector4(0, 0.1f, 0, 0), other.GetComponent<MeshRenderer>().sharedMaterial.GetVector("_GDirectionAB"));
     }
 
     [Fact]

@@ -24,6 +24,8 @@ namespace TORVILOR {
 		{
 			ResetMesh();
 
+			mMaterial = GetComponent<MeshRenderer>().sharedMaterial;
+
 			ResetWave();
 
 			// The refraction camera leaves out the Water layer, so this surface must be on that
@@ -31,9 +33,9 @@ namespace TORVILOR {
 			gameObject.layer = LayerMask.NameToLayer("Water");
 
 			// Turns on the main camera's depth texture so the water shader can sample scene depth.
-			Camera.main.depthTextureMode |= DepthTextureMode.Depth;
-
-			mMaterial = GetComponent<MeshRenderer>().sharedMaterial;
+			if(Camera.main != null){
+				Camera.main.depthTextureMode |= DepthTextureMode.Depth;
+			}
 		}
 
 		void OnDestroy()
@@ -42,6 +44,10 @@ namespace TORVILOR {
 			var filter = GetComponent<MeshFilter>();
 			if(filter && filter.sharedMesh){
 				UnityEngine.Object.DestroyImmediate(filter.sharedMesh);
+			}
+			if(mRefractionCamera){
+				UnityEngine.Object.DestroyImmediate(mRefractionCamera.targetTexture);
+				UnityEngine.Object.DestroyImmediate(mRefractionCamera.gameObject);
 			}
 		}
 
@@ -166,7 +172,7 @@ namespace TORVILOR {
 				if(camera_obj != null){
 					mRefractionCamera = camera_obj.GetComponent<Camera>();
 					if(mRefractionCamera == null){
-						UnityEngine.Object.Destroy(camera_obj);
+						UnityEngine.Object.DestroyImmediate(camera_obj);
 						camera_obj = null;
 					}
 				}

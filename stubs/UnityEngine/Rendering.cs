@@ -139,6 +139,7 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
         public void SetTexture(string name, Texture value) { m_Values[name] = value; }
         public float GetFloat(string name) { return m_Values.TryGetValue(name, out var v) ? (float)v : 0f; }
+        public Vector4 GetVector(string name) { return m_Values.TryGetValue(name, out var v) ? (Vector4)v : new Vector4(0, 0, 0, 0); }
         public Texture GetTexture(string name) { return m_Values.TryGetValue(name, out var v) ? (Texture)v : null; }
     }
 
