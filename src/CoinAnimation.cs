@@ -16,7 +16,6 @@ public class CoinAnimation : MonoBehaviour
     private System.Action OnEnd;
     public void Play(Vector3 startLocal, Vector3 endLocal,System.Action onEnd)
     {                
-        Random.InitState((int)(Time.realtimeSinceStartup*100));        
         OnEnd = onEnd;
         // Scatters the start point inside a circle of radius CircleRange. With 100, coins start up
         // to 100 units from the given point.
@@ -33,9 +32,8 @@ public class CoinAnimation : MonoBehaviour
         yield return new WaitWhile(()=>
         {
             transform.localPosition = Vector3.Lerp(start, end, time / Duration);
-            // Advances by the fixed step once per rendered frame. With a 0.02 step and Duration
-            // 0.5, the motion takes 25 frames.
-            time+=Time.fixedDeltaTime;
+            // Advances by the real frame time, so the motion takes Duration seconds.
+            time+=Time.unscaledDeltaTime;
             return time < Duration;
         });
 

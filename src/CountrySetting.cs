@@ -61,7 +61,7 @@ public class CountrySetting : ScriptableObject
         // runs 0..n-1 without gaps.
         CountryConfigs = new CountryConfig[System.Enum.GetValues(typeof(ECountry)).Length];
 
-        for (int i = 0; i < Instance.CountryConfigs.Length; i++)
+        for (int i = 0; i < CountryConfigs.Length; i++)
         {
             CountryConfigs[i] = new CountryConfig()
             {

@@ -33,8 +33,8 @@ public class ExpAnimation : MonoBehaviour
         yield return new WaitWhile(() =>
         {
             transform.localPosition = Vector3.Lerp(from, to, elapsed / Duration);
-            // Advances by the fixed step once per frame, not by elapsed frame time.
-            elapsed += Time.fixedDeltaTime;
+            // Advances by the frame's unscaled time, as it runs once per frame.
+            elapsed += Time.unscaledDeltaTime;
             return elapsed < Duration;
         });
 

@@ -56,9 +56,9 @@ public class GameManager : PBase
         KillMasterData = null;
         Obj_OceanWater = Resources.LoadAll<GameObject>("OceanWater");
 
-        // Default config until SetConfigToLoadScene assigns the static m_Config; this line
-        // overwrites whatever was there on every scene start.
-        m_Config = LevelSetting.Instance.Ranking[0];
+        // Default config until SetConfigToLoadScene assigns the static m_Config.
+        if (m_Config == null)
+            m_Config = LevelSetting.Instance.Ranking[0];
 
         SetShowSkin(SkinSetting.Instance.GetSkinData(GameData.GetSkinUse()));
     }
@@ -455,8 +455,9 @@ public class GameManager : PBase
     public void ShowBanner()
     {
         b_ShowBanner = true;
-        // Calls OnBannerShow every second, starting after one second; HideBanner only clears the
-        // flag that gates it.
+        // Calls OnBannerShow every second, starting after one second, in place of any earlier
+        // repeat; HideBanner only clears the flag that gates it.
+        CancelInvoke("OnBannerShow");
         InvokeRepeating("OnBannerShow", 1, 1);
     }
 

@@ -77,17 +77,18 @@ public class NameConfig : ScriptableObject
         int playNum = (int)(playerNum * 0.3f);
         {
             string tmp_Name2;
-            for (int i = 0; i < playNum; i++)
+            for (int i = 0; i < playNum && tmp_Name.Count > 0; i++)
             {
                 tmp_Name2 = tmp_Name[UnityEngine.Random.Range(0, tmp_Name.Count)];
+                tmp_Name.Remove(tmp_Name2);
                 if (!List_Names.Contains(tmp_Name2))
                 {
                     List_Names.Add(tmp_Name2);
                 }
                 else
                 {
-                    // A duplicate is retried by repeating the iteration, so the loop cannot end if
-                    // there are fewer distinct names than requested.
+                    // A duplicate is retried by repeating the iteration; each pick leaves the pool,
+                    // so the loop ends once the pool is used up.
                     i--;
                 }
             }
@@ -96,6 +97,7 @@ public class NameConfig : ScriptableObject
         playNum = playerNum - playNum;
         {
             string tmp_Name2;
+            tmp_Name.Clear();
             foreach (var item in Dic_Names)
             {
                 if (item.Key == systemLanguage)
@@ -108,12 +110,10 @@ public class NameConfig : ScriptableObject
             {
                 tmp_Name.AddRange(Dic_Names[systemLanguage]);
             }
-            // This reseeds Unity's global Random from the current millisecond (0–999), which also
-            // changes the sequence for every other UnityEngine.Random caller.
-            UnityEngine.Random.InitState((int)System.DateTime.Now.Millisecond);
-            for (int i = 0; i < playNum; i++)
+            for (int i = 0; i < playNum && tmp_Name.Count > 0; i++)
             {
                 tmp_Name2 = tmp_Name[UnityEngine.Random.Range(0, tmp_Name.Count)];
+                tmp_Name.Remove(tmp_Name2);
                 if (!List_Names.Contains(tmp_Name2))
                 {
                     List_Names.Add(tmp_Name2);
@@ -133,7 +133,6 @@ public class NameConfig : ScriptableObject
     /// </summary>
     public string GetRandomName()
     {
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Millisecond);
         string tmp = List_Names[UnityEngine.Random.Range(0, List_Names.Count)];
         List_Names.Remove(tmp);
         return tmp;

@@ -118,10 +118,9 @@ public class PlayerInfoItem : MonoBehaviour
                 anime.Play(Root_CoinAnime.InverseTransformPoint(startPos.Value), Root_CoinAnime.InverseTransformPoint(Im_Coin.transform.position), null);
                 creatCoinInterval = Interval_CreatCoin;
             }
-            // Counts down by fixedDeltaTime even though it runs once per frame, so the real length
-            // depends on the frame rate.
-            duration -= Time.fixedDeltaTime;
-            creatCoinInterval -= Time.fixedDeltaTime;
+            // Counts down by the frame's unscaled time, as it runs once per frame.
+            duration -= Time.unscaledDeltaTime;
+            creatCoinInterval -= Time.unscaledDeltaTime;
             return duration > 0;
         });
         Label_Coin.text = string.Empty + newNum;
@@ -152,16 +151,18 @@ public class PlayerInfoItem : MonoBehaviour
             float nowExp = m_oldExp + nowAddExp - lvUpExp;
             if (nowExp >= oldMaxExp)
             {
+                // Keeps the overflow past the cap for the new level.
+                lvUpExp = nowAddExp - nowExp + oldMaxExp;
                 m_oldExp = 0;
                 m_oldLv += 1;
                 oldMaxExp = (m_oldLv >= ExpConfig.Instance.LvDatas.Length ? int.MaxValue : ExpConfig.Instance.LvDatas[m_oldLv].LvMaxExp);
-                lvUpExp = nowAddExp;
                 nowExp = m_oldExp + nowAddExp - lvUpExp;
                 _isLevelUp = true;
             }
             UpdateExpSlider(m_oldLv, nowExp);
             return duration <= Duration_AddExp;
         });
+        m_oldExp = Mathf.RoundToInt(m_oldExp + addExp - lvUpExp);
         // The level-up window opens only once, after the whole animation finishes.
         if (_isLevelUp)
         {

@@ -76,9 +76,6 @@ public class ShopSkinItem : MonoBehaviour
         IsLock = !SkinManager.Instance.CheckOwnSkin(m_Config);
         Label_Price.text = string.Empty + m_Config.Price;
         UpdateSkinState();
-        // Cache the background chosen by UpdateSkinState so IsSelect can restore it; this runs
-        // after UpdateSkinState, so the stored sprite is the state-specific one.
-        m_UnuseBG = Im_BG.sprite;
     }
 
 
@@ -118,6 +115,8 @@ public class ShopSkinItem : MonoBehaviour
                     break;
             }
         }
+        // Cache the background chosen here so IsSelect can restore it.
+        m_UnuseBG = Im_BG.sprite;
     }
     public void ButtonEvent_Select()
     {

@@ -307,8 +307,8 @@ public class SkinManager : MonoBehaviour
         }
         else
         {
-            var skinData = SkinSetting.Instance.GetSkinData(key);
-            if (CheckOwnSkin(skinData))
+            // Free and VIP skins count as owned without an entry; only a stored entry is updated.
+            if (m_SkinOwn.Dic_Skin.ContainsKey(key))
             {
                 var data = m_SkinOwn.Dic_Skin[key];
                 switch (type)

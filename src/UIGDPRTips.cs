@@ -38,7 +38,7 @@ public class UIGDPRTips : UIWindowBase
         var pos = new Vector3(0, from, 0);
         // Tweens a copy and writes it back in OnUpdate; SetUpdate(true) lets it run while
         // timeScale is 0.
-        m_Tweener = DOTween.To(() => Root.anchoredPosition3D,
+        m_Tweener = DOTween.To(() => pos,
                 (x) => pos = x, new Vector3(0, to, 0), 0.5f)
             .SetUpdate(true)
             .OnUpdate(()=> Root.anchoredPosition3D = pos)
@@ -56,6 +56,8 @@ public class UIGDPRTips : UIWindowBase
         UIManager.Instance.RemoveWindow(this);
         // The 0.5 s delay matches the slide-out tween so it can finish before the object goes.
         Destroy(gameObject, 0.5f);
+        // Stops Update, so the countdown closes the window once.
+        enabled = false;
         UIManager.Instance.CheckShowGDPRWarning();
         ShowAnimation(0, 200);
     }

@@ -80,10 +80,6 @@ public class UIGameOver : UIWindowBase
             GameData.SetScoreBest(GameManager.Instance.MasterData.ScoreTotal);
         }
 
-        // Uses the 1-based rank from the list scan, before the fallback below can change
-        // masterRank.
-        Label_Rank.text = string.Empty + (masterRank + 1);
-
         if (m_MasterItem != null)
         {
             m_AddExp = m_MasterItem.m_AddExp;
@@ -107,6 +103,9 @@ public class UIGameOver : UIWindowBase
             m_AddExp = masterRank >= ExpConfig.Instance.Survive.Length ? 0 : ExpConfig.Instance.Survive[masterRank].Exp;
             m_AddCoin = masterRank >= ExpConfig.Instance.Survive.Length ? 0 : ExpConfig.Instance.Survive[masterRank].Coin;
         }
+
+        // The 1-based rank, from the list scan or the fallback above.
+        Label_Rank.text = string.Empty + (masterRank + 1);
 
         Label_Add_Exp.text = "+" + m_AddExp + " " + LocalizationSetting.Instance.GetString("2011");
         Label_Add_Coin.text = "+" + m_AddCoin;

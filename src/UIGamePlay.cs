@@ -205,7 +205,7 @@ public class UIGamePlay : UIWindowBase
     /// <summary>
     /// Shows text after delay seconds and fades its alpha from 1 to 0 over time seconds. Both use
     /// scaled time, so a time scale of zero holds them. All countdowns share one label and root,
-    /// and each hides the root when it finishes.
+    /// and each hides the root when it finishes, unless a later countdown has taken the label.
     /// </summary>
     IEnumerator CountDown(string text, float time, float delay, System.Action action)
     {
@@ -230,7 +230,8 @@ public class UIGamePlay : UIWindowBase
         if (action != null)
             action();
 
-        Root_CountDown.SetActive(false);
+        if (Text_CountDown.text == text)
+            Root_CountDown.SetActive(false);
     }
 
     void ScoreUpdate(float score, bool levelUp)

@@ -40,7 +40,7 @@ public class UIPreloading : UIWindowBase
         // destroyed.
         yield return new WaitWhile(() =>
         {
-            duration -= Time.fixedUnscaledDeltaTime;
+            duration -= Time.unscaledDeltaTime;
             if (duration <= 0)
             {
                 // Shows 1 to m_PointMaxNum dots; with 3 the cycle is ".", "..", "...", then back
@@ -64,7 +64,7 @@ public class UIPreloading : UIWindowBase
         float duration = m_CloseDutation;
         yield return new WaitWhile(() =>
         {
-            duration -= Time.fixedDeltaTime;
+            duration -= Time.unscaledDeltaTime;
             // Lerp clamps t to 0..1, so the fade completes in the first second whatever
             // m_CloseDutation is; the rest keeps alpha at 0.
             m_Group.alpha = Mathf.Lerp(1, 0, 1 - duration);

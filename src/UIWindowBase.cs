@@ -86,13 +86,12 @@ public class UIWindowBase : MonoBehaviour
         Vector3 endPos = pos;
         Vector3 startPos = this.transform.position;
         float duration = 0.5f;
-        // WaitWhile evaluates the predicate once per frame, so the per-frame step uses
-        // fixedUnscaledDeltaTime and not the actual frame time.
+        // WaitWhile evaluates the predicate once per frame, so the step is the frame's unscaled time.
         yield return new WaitWhile(() =>
         {
             this.transform.position = Vector3.Lerp(startPos, endPos, 1 - duration / 0.5f);
             this.transform.localScale = Vector3.one * (duration / 0.5f);
-            duration -= Time.fixedUnscaledDeltaTime;
+            duration -= Time.unscaledDeltaTime;
 
             return duration > 0f;
         }

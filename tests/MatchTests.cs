@@ -71,6 +71,7 @@ public class MatchTests : GameTest
         while (gm.GameTime > 4.5f) Engine.Frame();
         Do("wait 1");
         Assert.Equal("4", hud.Text_CountDown.text);
+        Assert.True(hud.Root_CountDown.activeSelf);
         Assert.Equal("00:04", hud.Text_Time.text);
         Assert.Equal(gm.MasterData.name, hud.m_Ranking[0].Label_Name.text);
 
@@ -93,6 +94,25 @@ public class MatchTests : GameTest
         Assert.Null(Window<UIGameOver>(EUIName.GameOver));
         Assert.NotSame(gm, GameManager.Instance);
         Assert.True(Player.Instance == null);
+
+        // A level chosen for the scene load is the one the scene starts with.
+        GameManager.SetConfigToLoadScene(LevelSetting.Instance.Survive[0]);
+        Do("wait 0.5");
+        var chosen = GameManager.m_Config;
+        GameManager.m_Config = LevelSetting.Instance.Ranking[0];
+        Assert.Same(LevelSetting.Instance.Survive[0], chosen);
+    }
+
+    [Fact]
+    public void AMasterMissingFromTheRankingIsRankedLastOnTheGameOver()
+    {
+        Boot();
+        StartMatch();
+        var gm = GameManager.Instance;
+        gm.List_PlayerRanking.Remove(gm.MasterData);
+        gm.GameOver();
+        Do("wait 0.5");
+        Assert.Equal("10 th", Window<UIGameOver>(EUIName.GameOver).Label_Rank.text);
     }
 
     [Fact]

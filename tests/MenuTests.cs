@@ -121,6 +121,8 @@ public class MenuTests : GameTest
         skins.AddSkin(ESkinLimitType.Own, "tiger", 0, ESkinUnlockTypeMT.CoinBuy);
         skins.CheckLimitSkin();
         Assert.Equal(ESkinLimitType.Own, skins.GetSkinData("tiger").LimitType);
+        skins.AddSkin(ESkinLimitType.Own, "mako", 0, ESkinUnlockTypeMT.CoinBuy);
+        Assert.Equal("mako", GameData.GetSkinUse());
 
         skins.AddSkin(ESkinLimitType.GameNum, "greatwhite", 1, ESkinUnlockTypeMT.Video);
         Assert.Equal("greatwhite", GameData.GetSkinUse());
@@ -179,8 +181,11 @@ public class MenuTests : GameTest
         var tips = Window<UIGDPRTips>(EUIName.GDPRTips);
         Assert.NotNull(tips);
         Assert.Equal(0f, tips.Root.anchoredPosition3D.y);
-        Do("wait 5");
+        for (int i = 0; i < 300 && Window<UIGDPRTips>(EUIName.GDPRTips) != null; i++) Engine.Frame();
         Assert.Null(Window<UIGDPRTips>(EUIName.GDPRTips));
+        // Closed once, it slides out.
+        Do("wait 0.4");
+        Assert.InRange(tips.Root.anchoredPosition3D.y, 140f, 200f);
         Assert.True(UIManager.Instance.Btn_GDPRWarning.gameObject.activeSelf);
 
         Do("tap Btn_GDPRWarning");

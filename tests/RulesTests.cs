@@ -59,8 +59,14 @@ public class RulesTests : GameTest
     {
         Boot();
         NameConfig.Instance.ResetName(10);
-        var names = Enumerable.Range(0, 9).Select(_ => NameConfig.Instance.GetRandomName()).ToList();
-        Assert.Equal(9, names.Distinct().Count());
+        var names = Enumerable.Range(0, 10).Select(_ => NameConfig.Instance.GetRandomName()).ToList();
+        Assert.Equal(10, names.Distinct().Count());
+        // Three in ten speak the player's language, the rest the others.
+        var english = NameConfig.Instance.m_CountryNames.Single(c => c.Language == SystemLanguage.English).Name;
+        Assert.Equal(3, names.Count(english.Contains));
+        // More players than names: the pool runs out instead of looping for ever.
+        Assert.True(System.Threading.Tasks.Task.Run(() => NameConfig.Instance.ResetName(100)).Wait(5000));
+        Assert.Equal(40, Enumerable.Range(0, 40).Select(_ => NameConfig.Instance.GetRandomName()).Distinct().Count());
 
         GameData.SetSkinUse("tiger");
         SkinSetting.Instance.ResetSkin();
