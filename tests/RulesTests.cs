@@ -65,7 +65,9 @@ public class RulesTests : GameTest
         var english = NameConfig.Instance.m_CountryNames.Single(c => c.Language == SystemLanguage.English).Name;
         Assert.Equal(3, names.Count(english.Contains));
         // More players than names: the pool runs out instead of looping for ever.
-        Assert.True(System.Threading.Tasks.Task.Run(() => NameConfig.Instance.ResetName(100)).Wait(5000));
+        var reset = new System.Threading.Thread(() => NameConfig.Instance.ResetName(100)) { IsBackground = true };
+        reset.Start();
+        Assert.True(reset.Join(5000));
         Assert.Equal(40, Enumerable.Range(0, 40).Select(_ => NameConfig.Instance.GetRandomName()).Distinct().Count());
 
         GameData.SetSkinUse("tiger");
