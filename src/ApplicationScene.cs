@@ -58,7 +58,7 @@ public class ApplicationScene : WJApplication
 
     private void Initialize()
     {
-        IScriptableObjectReader<SettingReader, SettingAsset>.ScriptableObject.Language =
+        SettingReader.ScriptableObject.Language =
             Application.systemLanguage == SystemLanguage.ChineseTraditional ||
             Application.systemLanguage == SystemLanguage.ChineseSimplified ||
             Application.systemLanguage == SystemLanguage.Chinese

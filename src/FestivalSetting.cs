@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(menuName = "Game Config/Festival Setting")]
+[CreateAssetMenu(menuName = "Game Config/Festival Setting")]
 public class FestivalSetting : ScriptableObject
 {
     private static FestivalSetting _Instance;

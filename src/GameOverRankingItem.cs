@@ -1,3 +1,4 @@
+using TORVILOR;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,7 +41,7 @@ public class GameOverRankingItem : MonoBehaviour
         BG_Self.gameObject.SetActive(data.type == PlayerType.Master);
         Label_Rank.text = string.Empty + (ranking + 1);
         // Ordinal suffixes are added for every language except Chinese.
-        SystemLanguage language = TORVILOR.IScriptableObjectReader<TORVILOR.SettingReader, TORVILOR.SettingAsset>.ScriptableObject.Language;
+        SystemLanguage language = SettingReader.ScriptableObject.Language;
         bool needStr = language != SystemLanguage.Chinese && language != SystemLanguage.ChineseSimplified;
         switch (ranking)
         {

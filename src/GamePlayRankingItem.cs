@@ -25,7 +25,7 @@ public class GamePlayRankingItem : MonoBehaviour
         Label_Name.text = data.name;
         // The player's own row uses white text; other rows use their skin colour.
         Label_Ranking.color = Label_Name.color = data.type == PlayerType.Master ? Color.white : data.skin.SkinColor;
-        Label_Score.text = data.ScoreTotal + LocalizationSetting.Instance.GetString("2010"); ;
+        Label_Score.text = data.ScoreTotal + LocalizationSetting.Instance.GetString("2010");
         gameObject.SetActive(true);
     }
 

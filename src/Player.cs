@@ -15,7 +15,7 @@ public class Player : FishBase
 	public PlayerType m_Type;
 	public PlayerData m_Data { get; private set; }
 
-	[HeaderAttribute("Binding")]
+	[Header("Binding")]
 	[SerializeField]
 	private Transform Root;    
 	[SerializeField]

@@ -33,9 +33,8 @@ public class ShopSkinItem : MonoBehaviour
             if (SkinManager.Instance.CheckOwnSkin(m_Config))
             {
                 bool use = GameData.GetSkinUse() == m_Config.Key;
-                // The right-hand assignment also writes m_UnuseBG to Im_BG.sprite, so an owned but
-                // unused skin falls back to its cached background.
-                Im_BG.sprite = use ? m_SpriteBG[1] : Im_BG.sprite = m_UnuseBG;
+                // An owned but unused skin falls back to its cached background.
+                Im_BG.sprite = use ? m_SpriteBG[1] : m_UnuseBG;
                 Label_State.text = LocalizationSetting.Instance.GetString(use ? "2062" : "2063");
                 Im_Tick.gameObject.SetActive(use);
             }

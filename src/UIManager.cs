@@ -129,7 +129,7 @@ public class UIManager : MonoBehaviour
         // The prefab must live at Resources/UI/<enum name> with a UIWindowBase on its root. If it
         // is missing, Instantiate receives null and throws.
         UIWindowBase aModel = Resources.Load<UIWindowBase>("UI/" + name.ToString());
-        UIWindowBase window = (UIWindowBase)GameObject.Instantiate(aModel, m_RootWindow);
+        UIWindowBase window = GameObject.Instantiate(aModel, m_RootWindow);
         // The GameObject name is set to the enum name because GetOpenWindow and CheckTopWindow
         // look windows up by that name.
         window.name = name.ToString();

@@ -92,14 +92,14 @@ public class UIShop : UIWindowBase
                 case ESkinShopType.Coin:
                     Label_MissionInfo.transform.parent.gameObject.SetActive(false);
                     Btn_BuySkin.gameObject.SetActive(true);
-                    Label_Price.text = $"{string.Empty}{skin.m_Config.Price}";
+                    Label_Price.text = string.Empty + skin.m_Config.Price;
                     Label_Price.color = GameData.GetCoin() >= skin.m_Config.Price ? Color.white : Color.red;
                     break;
                 case ESkinShopType.Mission:
                     //lock
                     Label_MissionInfo.transform.parent.gameObject.SetActive(true);
                     Btn_BuySkin.gameObject.SetActive(false);
-                    Label_MissionInfo.text = string.Format(LocalizationSetting.Instance.GetString($"{string.Empty}{(int)skin.m_Config.UnlockType}"), skin.m_Config.UnlockValue);
+                    Label_MissionInfo.text = string.Format(LocalizationSetting.Instance.GetString(string.Empty + (int)skin.m_Config.UnlockType), skin.m_Config.UnlockValue);
                     break;
                 default:
                     break;

@@ -7,7 +7,9 @@ namespace NodeCanvas.Tasks.Actions
     [Category("Movement/Fish")]
     public class FishSeek : ActionTask<Player>
     {
-        /// <summary>  /// 距离目标距离  /// </summary>
+        /// <summary>
+        /// 距离目标距离
+        /// </summary>
         public BBParameter<float> keepDistance = 0.1f;
         [RequiredField] public BBParameter<GameObject> target;
         protected override string info
