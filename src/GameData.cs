@@ -43,8 +43,6 @@ public class GameData
 
     #endregion
 
-    public GameData() { }
-
     #region GDPR
 
     private const string KEY_GDPR_EU_USER = "GDPR_EUUser";

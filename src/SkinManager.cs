@@ -367,8 +367,7 @@ public class SkinManager : MonoBehaviour
 
         foreach (var item in keyList)
         {
-            var tt = m_SkinOwn.Dic_Skin[item].LimitType;
-            switch (tt)
+            switch (m_SkinOwn.Dic_Skin[item].LimitType)
             {
                 case ESkinLimitType.Time:
                     var now = MagicTavernHelper.ConvertToUnixTimestamp(DateTime.Now);
@@ -591,9 +590,5 @@ public class SkinManager : MonoBehaviour
         }
 
         return Instance.GetSkinFreeNum() >= num;
-    }
-
-    public SkinManager()
-    {
     }
 }

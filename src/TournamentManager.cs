@@ -267,8 +267,7 @@ public class TournamentManager : MonoBehaviour
         if (IsGetAward)
             return;
 
-        int nAwardValue = 0;
-        nAwardValue = AwardSetting.Instance.Tournament[m_Data.AwardIndex].Value;
+        int nAwardValue = AwardSetting.Instance.Tournament[m_Data.AwardIndex].Value;
         
         // Coins are granted before the index moves and the state is saved.
         GameData.SetCoin(nAwardValue, coinGetPos, true);

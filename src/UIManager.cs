@@ -104,9 +104,7 @@ public class UIManager : MonoBehaviour
     {
         // Every scene other than build index 0 is treated as the main menu, so all open windows
         // are closed and the menu is reopened on each load.
-        Scene aScene = SceneManager.GetActiveScene();
-        int Index = aScene.buildIndex;
-        switch (Index)
+        switch (SceneManager.GetActiveScene().buildIndex)
         {
             case 0:
                 this.CloseAllWindow();
@@ -253,8 +251,7 @@ public class UIManager : MonoBehaviour
 
     public static PlayerInfoItem CreatPlayerInfoItem(Transform parent)
     {
-        var temp = Resources.Load<PlayerInfoItem>("UI/Unit/PlayerInfo");
-        return Instantiate<PlayerInfoItem>(temp, parent);
+        return Instantiate(Resources.Load<PlayerInfoItem>("UI/Unit/PlayerInfo"), parent);
     }
 
     public void GDPRTipsCheckShow()

@@ -187,10 +187,8 @@ public class UIShop : UIWindowBase
         var contentRect = m_Scroll.content.rect;
         float contentHeigh = contentRect.height - List_Skin[List_Skin.Count - 1].m_Rect.rect.height - spacing - scollHeigh;
 
-        float preHeigh = 0;
-
         // Three items per row: index 7 is row 2, so preHeigh is 2 × (item height + spacing).
-        preHeigh = index / 3 * (List_Skin[0].m_Rect.rect.height + spacing);
+        float preHeigh = index / 3 * (List_Skin[0].m_Rect.rect.height + spacing);
 
         //move anim
         float endValue = Mathf.Clamp(1f - (preHeigh / contentHeigh), 0, 1);
