@@ -188,14 +188,14 @@ public class Player : FishBase
 			// A current speeds the Master up when moving with it and slows it down when moving
 			// against it. Dividing by the magnitude makes this depend only on the angle, not on
 			// drag strength.
-			float curratoon = 1;
+			float oceanCurrentFactor = 1;
 			if (m_Data.type == PlayerType.Master && m_OceanCurrent != null && m_MoveDir != Vector3.zero)
 			{
 				var dot = Vector3.Dot(m_MoveDir, m_OceanCurrent.transform.right);
-				curratoon += (dot > 0 ? GameSetting.OceanWaterAccelerateUp : GameSetting.OceanWaterAccelerateDown) * dot / m_MoveDir.magnitude;
+				oceanCurrentFactor += (dot > 0 ? GameSetting.OceanWaterAccelerateUp : GameSetting.OceanWaterAccelerateDown) * dot / m_MoveDir.magnitude;
 
 			}
-			Move(m_MoveDir, m_Data.type != PlayerType.Master ? MoveSpeed : Mathf.Lerp(GameSetting.MoveSpeedMin, GameSetting.MoveSpeedMax, m_Data.LvPercent) * curratoon, m_Data.type != PlayerType.Master ? m_Data.aiConfig.TurnSpeed : GameSetting.TurnSpeed, GameSetting.StopSpeed);
+			Move(m_MoveDir, m_Data.type != PlayerType.Master ? MoveSpeed : Mathf.Lerp(GameSetting.MoveSpeedMin, GameSetting.MoveSpeedMax, m_Data.LvPercent) * oceanCurrentFactor, m_Data.type != PlayerType.Master ? m_Data.aiConfig.TurnSpeed : GameSetting.TurnSpeed, GameSetting.StopSpeed);
 		}
 	}
 	#endregion

@@ -86,14 +86,14 @@ public class UIGDPR : UIWindowBase
 
         // Reads the stored analytics flag before saving, so tracking runs while analytics is still
         // allowed when it is being turned off, and after saving when it is being turned on.
-        bool left = GameData.GetGDPR_Analytics();
-        if (left && _bAllowAnalytics == false)
+        bool oldAllowAnalytics = GameData.GetGDPR_Analytics();
+        if (oldAllowAnalytics && _bAllowAnalytics == false)
         {
             TrackGDPR();
         }
         GameData.SetGDPR_ADS(_bAllowAds);
         GameData.SetGDPR_Analytics(_bAllowAnalytics);
-        if (left == false && _bAllowAnalytics)
+        if (oldAllowAnalytics == false && _bAllowAnalytics)
         {
             TrackGDPR();
         }

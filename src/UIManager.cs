@@ -84,14 +84,14 @@ public class UIManager : MonoBehaviour
     /// </summary>
     void ApplySafeArea(Rect r)
     {
-        Vector2 PosV = r.position;
-        Vector2 AnchordMinV = r.position + r.size;
-        PosV.x = PosV.x / Screen.width;
-        PosV.y = PosV.y / Screen.height;
-        AnchordMinV.x = AnchordMinV.x / Screen.width;
-        AnchordMinV.y = AnchordMinV.y / Screen.height;
-        m_RootWindow.anchorMin = PosV;
-        m_RootWindow.anchorMax = AnchordMinV;
+        Vector2 anchorMin = r.position;
+        Vector2 anchorMax = r.position + r.size;
+        anchorMin.x = anchorMin.x / Screen.width;
+        anchorMin.y = anchorMin.y / Screen.height;
+        anchorMax.x = anchorMax.x / Screen.width;
+        anchorMax.y = anchorMax.y / Screen.height;
+        m_RootWindow.anchorMin = anchorMin;
+        m_RootWindow.anchorMax = anchorMax;
         Debug.LogFormat("===New safe area applied to {0}: x={1}, y={2}, w={3}, h={4} on full extents w={5}, h={6}",
                  name, r.x, r.y, r.width, r.height, Screen.width, Screen.height);
     }
@@ -240,12 +240,12 @@ public class UIManager : MonoBehaviour
 
     public void CloseWindow<T>(EUIName name) where T : UIWindowBase
     {
-        T light = GetOpenWindow<T>(name);
-        if (light != null)
+        T window = GetOpenWindow<T>(name);
+        if (window != null)
         {
             // Uses SendMessage, so the Close method on that object is what runs, including any
             // override.
-            light.SendMessage("Close");
+            window.SendMessage("Close");
         }
     }
 
