@@ -97,7 +97,7 @@ public class UITournament : UIWindowBase
             Label_TimeCount.text = LocalizationSetting.Instance.GetString("2101");
             // The retry video is offered only before round 5 and only while no retry has been
             // used, and the next-match countdown shows only when the video button is hidden.
-            Btn_Video.gameObject.SetActive(TournamentManager.Instance.Round < 5 && TournamentManager.Instance.RetryTimes <1);
+            Btn_Video.gameObject.SetActive(TournamentManager.Instance.Round < TournamentManager.MAX_ROUND && TournamentManager.Instance.RetryTimes < TournamentManager.MAX_RETRY);
             Btn_Start.gameObject.SetActive(false);
             Label_TimeNext.transform.parent.gameObject.SetActive(!Btn_Video.gameObject.activeSelf);
         }
@@ -119,7 +119,7 @@ public class UITournament : UIWindowBase
         uint round = (uint)(TournamentManager.Instance.Round != 0 ? TournamentManager.Instance.Round - 1 : 0);
         m_Item[round].m_AnimationFlag.gameObject.SetActive(true);
         // The flag animation plays only for rounds 1 to 4, half a second after the window opens.
-        if (TournamentManager.Instance.Round > 0 && TournamentManager.Instance.Round < 5)
+        if (TournamentManager.Instance.Round > 0 && TournamentManager.Instance.Round < TournamentManager.MAX_ROUND)
         {
             StartCoroutine(ShowFlag(TournamentManager.Instance.Round - 1));
         }
