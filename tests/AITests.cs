@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 6 and 20: the AI sharks' tree in a match, and the behaviour-tree tasks.</summary>
+/// <summary>The AI sharks' tree in a match, and the behaviour-tree tasks.</summary>
 public class AITests : GameTest
 {
     static BBParameter<T> Var<T>(string name) { return new BBParameter<T> { name = name }; }

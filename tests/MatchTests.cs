@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1, 5 and 7: the start, a match and the game over, run from the host.</summary>
+/// <summary>The start, a match and the game over, run from the host.</summary>
 public class MatchTests : GameTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 2-4, 9, 10 and 12-15: the main menu, the shop, skins, consent, texts, background and the message box.</summary>
+/// <summary>The main menu, the shop, skins, consent, texts, background and the message box.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using ProtoMessage.Ranking;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16-18: the ranking messages, the config look-ups, and the time and progress rules.</summary>
+/// <summary>The ranking messages, the config look-ups, and the time and progress rules.</summary>
 public class RulesTests : GameTest
 {
     [Fact]

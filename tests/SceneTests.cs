@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 19: the scene components, in the match scene the host builds or on objects made here.</summary>
+/// <summary>The scene components, in the match scene the host builds or on objects made here.</summary>
 public class SceneTests : GameTest
 {
     class Countdown : TimeShowBase

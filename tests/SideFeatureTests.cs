@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 and 11, and the parts the first commit never joined: the tournament, ocean currents, the share score, festivals.</summary>
-public class JoinTests : GameTest
+/// <summary>The features around the match: the tournament, ocean currents, share and rate, festivals.</summary>
+public class SideFeatureTests : GameTest
 {
     /// <summary>A tournament match from the main menu, ended with the player first or behind an AI.</summary>
     static void PlayTournamentMatch(bool win)
